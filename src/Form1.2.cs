@@ -54,7 +54,7 @@ namespace CalviVex.SchemaUtility
             EnsureField("ContactField25", "Creating ContactField25");
             EnsureField("ContactField26", "Creating ContactField26");
             EnsureField("ContactField27", "Creating ContactField27");
-            EnsureField("ContactField28", "Creating ContactField14");
+            EnsureField("ContactField28", "Creating ContactField28");
             lbl_status.Text = "Deploying";
             Application.DoEvents();
             actFramework.Database.UnlockDatabase();
@@ -62,7 +62,7 @@ namespace CalviVex.SchemaUtility
         }
 
         /// <summary>
-        /// Creates the field only when GetField returns null, so existing fields are left
+        /// Creates the field only when FindContactField returns null, so existing fields are left
         /// untouched. Every exception is swallowed, so one failing field never stops the remaining
         /// calls. The status text changes only when a field is actually created.
         /// </summary>
@@ -70,7 +70,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                if (GetField(fieldName) == null)
+                if (FindContactField(fieldName) == null)
                 {
                     lbl_status.Text = statusText;
                     Application.DoEvents();

@@ -1,4 +1,5 @@
 using Act.Framework;
+using Act.Framework.MutableEntities;
 using System.Windows.Forms;
 
 namespace CalviVex.SchemaUtility
@@ -138,11 +139,11 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                // Extra1_cs is checked twice with different lookups. This step uses FindCompField
+                // Extra1_cs is checked twice with different lookups. This step uses CompFed
                 // and CreateCompCharField, and the next step uses AnyFieldInDataComp and
                 // CreatePriCharField, so the two steps can each create a field under the same
                 // name.
-                if (FindCompField("Extra1_cs") == null)
+                if (CompFed("Extra1_cs") == null)
                 {
                     lbl_status.Text = "Contact module .. add local guide Extra1_cs.";
                     Application.DoEvents();
@@ -372,5 +373,13 @@ namespace CalviVex.SchemaUtility
             actFramework.Database.UnlockDatabase();
         }
 
+        /// <summary>
+        /// Returns the first contact field whose alias contains the given text, else such a
+        /// company field, else null.
+        /// </summary>
+        public static MutableEntityFieldDescriptor AnyFieldInDataComp(string F)
+        {
+            return (MutableEntityFieldDescriptor)FindContactField(F) ?? CompFed(F);
+        }
     }
 }

@@ -4,12 +4,14 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using Act.Framework.Handlers;
 using Act.Framework;
-using Act.Framework.Records;
-using Act.Framework.EventArgs;
 namespace CalviVex.SchemaUtility
 {
     public partial class Form1 : Form
     {
+        // Nothing sets files_flag, so every change goes through tbl.
+        private bool files_flag;
+        private TableHandler tbl = new TableHandler();
+
         /// <summary>
         /// Adds the 5.0 custom tables and fields. files_flag picks the path: when false, every
         /// change goes through tbl (the framework calls); when true, it is sent as raw T-SQL

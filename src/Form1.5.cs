@@ -824,5 +824,18 @@ namespace CalviVex.SchemaUtility
 			// escaped between a lock and its unlock.
 			actFramework.Database.UnlockDatabase();
 		}
+
+		/// <summary>
+		/// The code's hidden strings by id. No text ships for them, so each shows as its id.
+		/// </summary>
+		private static string GetString(int id)
+		{
+			return "#" + id;
+		}
+
+		private static Act.Framework.Companies.CompanyFieldDescriptor GetCompanyField(string name)
+		{
+			return CompFed(name);
+		}
 	}
 }

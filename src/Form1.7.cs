@@ -12,7 +12,6 @@ using Act.Framework.ProdServ;
 using Act.Framework.MutableEntities;
 using System.Windows.Forms.Design;
 using System.Security.Principal;
-using Act.Framework.Helpers;
 using Act.Framework.CustomEntities;
 
 namespace CalviVex.SchemaUtility
@@ -339,6 +338,11 @@ namespace CalviVex.SchemaUtility
                 }
             }
             return null;
+        }
+
+        private static string DecodeString(int id)
+        {
+            return GetString(id);
         }
 
         /// <summary>

@@ -2,17 +2,12 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Act.Framework;
-using Act.Framework.Configuration;
 using Act.Framework.Database;
 using Act.Framework.Entities;
 using Act.Framework.Companies;
 using Act.Framework.Contacts;
 using Act.Framework.CustomEntities;
-using Act.Framework.Database.ModelImplementation;
-using Act.Framework.Database.ServiceHostImpl;
 using Act.Framework.MutableEntities;
-using Act.Framework.RecordLocking;
-using Act.Framework.SecurityProvider;
 using System.ComponentModel;
 
 namespace CalviVex.SchemaUtility
