@@ -14,7 +14,7 @@ namespace Act.Framework.CustomEntities
         public CustomEntityDescriptor CreateCustomEntity(string name, string tableName, ParentEntity parent, bool flag, string alias)
         {
             Database.Change("entity", name, tableName, parent.ToString(), alias);
-            return GetAll(RecordType.All).Single(e => e.Name == name);
+            return new CustomEntityDescriptor { Name = name, Alias = alias };
         }
 
         public CustomEntityDescriptor CreateCustomSubEntity(string name, string displayName, ParentEntity parent, bool flag, string description)
