@@ -151,6 +151,9 @@ namespace CalviVex.SchemaUtility.Tests
         [Fact]
         public void BrowsePutsTheChosenPathInTheTopBox()
         {
+            // Mono's file dialog falls back to the desktop when its remembered folder is gone,
+            // and stops at a message box when that folder is missing too.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
             form.Show();
             WithDialog(((Button)Find("SideButton")).PerformClick, dialog =>
             {
