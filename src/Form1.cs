@@ -258,10 +258,10 @@ namespace CalviVex.SchemaUtility
                 CreateField("Business Stable Since", FieldDataType.Decimal, RecordType.Opportunity, 0, false, "", null);
                 CreateField("Ideal Quote Names", FieldDataType.Char, RecordType.Opportunity, 100, false, "", null);
                 CreateField("Remote Work Preference", FieldDataType.Char, RecordType.Opportunity, 25, false, "", null);
-                CreateField("Lead Creation User", FieldDataType.Currency, RecordType.Opportunity, 0, false, "", null);
+                CreateField("Lead Creation User", FieldDataType.Char, RecordType.Opportunity, 0, false, "", null);
                 CreateField("QB Product Numbers", FieldDataType.Currency, RecordType.Opportunity, 0, false, "", null);
                 CreateField("Product in Stock", FieldDataType.YesNo, RecordType.ProductServices, 0, false, "", null);
-                CreateField("UPC #", FieldDataType.YesNo, RecordType.ProductServices, 0, false, "", null);
+                CreateField("UPC #", FieldDataType.Char, RecordType.ProductServices, 0, false, "", null);
                 // QBSALESITEMS_TABLE_NAME is a static readonly with no initializer shown, so this
                 // call receives whatever value it holds when the form runs.
                 CreateField(QBSALESITEMS_TABLE_NAME, FieldDataType.YesNo, RecordType.ProductServices, 0, false, "", null);

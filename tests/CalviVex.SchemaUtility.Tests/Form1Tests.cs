@@ -126,8 +126,9 @@ namespace CalviVex.SchemaUtility.Tests
             Assert.Equal("Remote Work Preference Details|Char|50||False|False", Field("Opportunity", "Remote Work Preference Details"));
             Assert.Equal("Lead Creation Date|Date|||False|False", Field("Opportunity", "Lead Creation Date"));
             Assert.Equal("Business Stable Since|Decimal|||False|False", Field("Opportunity", "Business Stable Since"));
+            Assert.Equal("Lead Creation User|Char|||False|False", Field("Opportunity", "Lead Creation User"));
             Assert.Equal("QB Product Numbers|Currency|||False|False", Field("Opportunity", "QB Product Numbers"));
-            Assert.Equal("UPC #|YesNo|||False|False", Field("ProductServices", "UPC #"));
+            Assert.Equal("UPC #|Char|||False|False", Field("ProductServices", "UPC #"));
             Assert.Equal(2, Lines().Count(l => l.StartsWith("field\tProductServices\t")));
         }
 
