@@ -255,8 +255,6 @@ namespace CalviVex.SchemaUtility
                 catch
                 {
                 }
-                // The unlock sits inside this block. It runs only when a matching entity was
-                // found, and it is also skipped if anything in the outer try throws first.
                 if (entity != null)
                 {
                     try
@@ -278,11 +276,16 @@ namespace CalviVex.SchemaUtility
                     // exception.
                     lbl_status.Text = DecodeString(0x2b88);
                     Application.DoEvents();
-                    actFramework.Database.UnlockDatabase();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                // Released whether or not an entity matched and whether or not a step threw.
+                actFramework.Database.UnlockDatabase();
             }
         }
 
