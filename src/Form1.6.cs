@@ -55,10 +55,9 @@ namespace CalviVex.SchemaUtility
                 }
                 catch (Exception ex)
                 {
-                    // A creation failure is only written to the console; entity stays null, every
-                    // field step is skipped, and the method goes straight to unlocking and logging
-                    // off.
-                    Console.WriteLine(ex.ToString());
+                    // A creation failure is shown to the user; entity stays null, every field step
+                    // is skipped, and the method goes straight to unlocking and logging off.
+                    MessageBox.Show(ex.Message);
                 }
             }
 

@@ -187,11 +187,19 @@ namespace CalviVex.SchemaUtility.Tests
             Assert.Equal("Extra1_cs|Char|||False|True", Field("Contact", "Extra1_cs"));
             Assert.Equal("Extra6_Yn|Decimal||13,2|False|False", Field("Contact", "Extra6_Yn"));
         }
+
+        [Fact]
+        public void ARefusedCustomTableIsShown()
+        {
+            File.AppendAllText(database, "entity\tCalviVex_Integration_Log\tCalviVex_Integration_Log\tCompany\tOther log\n");
+            Assert.Equal("The entity CalviVex_Integration_Log already exists.\n" + Success, Build("calvivex", "chk_CustomTables"));
+            Assert.DoesNotContain(Lines(), l => l.StartsWith("field\tCalviVex_Integration_Log\t"));
+        }
         #endregion
 
         /// <summary>
-        /// Fills the three boxes, ticks only the named boxes, clicks Build and returns the text of
-        /// the message box that it shows.
+        /// Fills the three boxes, ticks only the named boxes, clicks Build and returns the texts of
+        /// the message boxes that it shows, one a line.
         /// </summary>
         private string Build(string password, params string[] ticked)
         {
@@ -202,29 +210,30 @@ namespace CalviVex.SchemaUtility.Tests
             {
                 box.Checked = ticked.Contains(box.Name);
             }
-            string message = null;
+            List<string> messages = new List<string>();
             WithDialog(() => form.button1_Click(form, EventArgs.Empty), dialog =>
             {
-                message = (string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                messages.Add((string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog));
                 dialog.Close();
             });
-            return message;
+            return string.Join("\n", messages);
         }
 
         /// <summary>
-        /// Runs the action while a timer waits for the dialog that it opens (under Mono a managed
+        /// Runs the action while a timer waits for each dialog that it opens (under Mono a managed
         /// form) and hands it to answer.
         /// </summary>
         private static void WithDialog(Action action, Action<Form> answer)
         {
             using (Timer timer = new Timer { Interval = 50 })
             {
+                List<Form> answered = new List<Form>();
                 timer.Tick += (sender, e) =>
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Form1));
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Form1) && !answered.Contains(f));
                     if (dialog != null)
                     {
-                        timer.Stop();
+                        answered.Add(dialog);
                         answer(dialog);
                     }
                 };
