@@ -62,7 +62,7 @@ namespace CalviVex.SchemaUtility
                         // exist get NULL here. The two statements that follow supply the default
                         // value and fill those existing rows.
                         actFramework.Database.ExecuteCommand("alter table tblactivity add tkBothcheckOp BIT");
-                        actFramework.Database.ExecuteCommand("ALTER TABLE tblactivity ALTER COLUMN tkBothcheckOp SET DEFAULT 0");
+                        actFramework.Database.ExecuteCommand("ALTER TABLE tblactivity ADD DEFAULT 0 FOR tkBothcheckOp");
                         // Sets existing rows to 0. A default only applies to rows inserted later.
                         actFramework.Database.ExecuteCommand("UPDATE tblactivity SET tkBothcheckOp = 0");
                     }
