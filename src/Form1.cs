@@ -241,8 +241,8 @@ namespace CalviVex.SchemaUtility
 
         private void CreateQuotingFields()
         {
-            // Any failure here is swallowed, so a partially created set of quoting fields still
-            // ends with the success message.
+            // CreateField swallows each field's own failure; a failure to lock or refresh is shown
+            // here, and the success message still follows.
             try
             {
                 // The schema lock must be held before fields are added; it is released by the
@@ -266,9 +266,9 @@ namespace CalviVex.SchemaUtility
                 // call receives whatever value it holds when the form runs.
                 CreateField(QBSALESITEMS_TABLE_NAME, FieldDataType.YesNo, RecordType.ProductServices, 0, false, "", null);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
             
         }
