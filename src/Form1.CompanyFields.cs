@@ -835,7 +835,7 @@ namespace CalviVex.SchemaUtility
 
 		private static Act.Framework.Companies.CompanyFieldDescriptor GetCompanyField(string name)
 		{
-			return CompFed(name);
+			return FindCompanyField(name);
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace CalviVex.SchemaUtility
             {
                 // A null result from the lookup means the field is absent; only then is it
                 // created, so running the tool again skips fields that already exist.
-                if (AnyFieldInDataComp("Extra11_Co") == null)
+                if (FindContactOrCompanyField("Extra11_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. adding new field contract condition.";
                     Application.DoEvents();
@@ -40,7 +40,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra4_Dt") == null)
+                if (FindContactOrCompanyField("Extra4_Dt") == null)
                 {
                     lbl_status.Text = "Contact module .. adding new date field.";
                     Application.DoEvents();
@@ -55,7 +55,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra14_Co") == null)
+                if (FindContactOrCompanyField("Extra14_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. adding expected cost as Extra14_Co.";
                     Application.DoEvents();
@@ -67,7 +67,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra15_Co") == null)
+                if (FindContactOrCompanyField("Extra15_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. adding estimated cost as Extra15_Co.";
                     Application.DoEvents();
@@ -79,7 +79,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra5_Yn") == null)
+                if (FindContactOrCompanyField("Extra5_Yn") == null)
                 {
                     lbl_status.Text = "Contact module .. adding Extra5_Yn.";
                     Application.DoEvents();
@@ -91,7 +91,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra6_Yn") == null)
+                if (FindContactOrCompanyField("Extra6_Yn") == null)
                 {
                     lbl_status.Text = "Contact module .. adding Invoice Received";
                     Application.DoEvents();
@@ -103,7 +103,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra7_Yn") == null)
+                if (FindContactOrCompanyField("Extra7_Yn") == null)
                 {
                     lbl_status.Text = "Contact module .. adding Authorisation Sent.";
                     Application.DoEvents();
@@ -115,7 +115,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra8_Co") == null)
+                if (FindContactOrCompanyField("Extra8_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. add actual cost as Extra8_Co.";
                     Application.DoEvents();
@@ -127,7 +127,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra9_Co") == null)
+                if (FindContactOrCompanyField("Extra9_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. adding invoice value as Extra9_Co.";
                     Application.DoEvents();
@@ -139,11 +139,11 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                // Extra1_cs is checked twice with different lookups. This step uses CompFed
-                // and CreateCompCharField, and the next step uses AnyFieldInDataComp and
-                // CreatePriCharField, so the two steps can each create a field under the same
-                // name.
-                if (CompFed("Extra1_cs") == null)
+                // Extra1_cs is checked twice with different lookups. This step uses
+                // FindCompanyField and CreateCompCharField, and the next step uses
+                // FindContactOrCompanyField and CreatePriCharField, so the two steps can each
+                // create a field under the same name.
+                if (FindCompanyField("Extra1_cs") == null)
                 {
                     lbl_status.Text = "Contact module .. add local guide Extra1_cs.";
                     Application.DoEvents();
@@ -157,7 +157,7 @@ namespace CalviVex.SchemaUtility
             {
                 // Runs after the previous step, so whether this lookup returns null may depend on
                 // whether that step created Extra1_cs.
-                if (AnyFieldInDataComp("Extra1_cs") == null)
+                if (FindContactOrCompanyField("Extra1_cs") == null)
                 {
                     lbl_status.Text = "Contact module .. install updated local guide comp character Extra1_cs..";
                     Application.DoEvents();
@@ -169,7 +169,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra16_cs") == null)
+                if (FindContactOrCompanyField("Extra16_cs") == null)
                 {
                     lbl_status.Text = "Contact module .. add form category Extra16_cs.";
                     Application.DoEvents();
@@ -181,7 +181,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra2_Co") == null)
+                if (FindContactOrCompanyField("Extra2_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. add Extra2_Co.";
                     Application.DoEvents();
@@ -193,7 +193,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra12_Dt") == null)
+                if (FindContactOrCompanyField("Extra12_Dt") == null)
                 {
                     lbl_status.Text = "Contact module .. add Extra12_Dt.";
                     Application.DoEvents();
@@ -205,7 +205,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra13_Dt") == null)
+                if (FindContactOrCompanyField("Extra13_Dt") == null)
                 {
                     lbl_status.Text = "Contact module .. add Extra13_Dt.";
                     Application.DoEvents();
@@ -217,7 +217,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra2_Cs") == null)
+                if (FindContactOrCompanyField("Extra2_Cs") == null)
                 {
                     lbl_status.Text = "Contact module .. add booking option Extra2_Cs.";
                     Application.DoEvents();
@@ -229,7 +229,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("End_Dt") == null)
+                if (FindContactOrCompanyField("End_Dt") == null)
                 {
                     lbl_status.Text = "Contact module .. add field End_Dt.";
                     Application.DoEvents();
@@ -241,7 +241,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra1_Yn") == null)
+                if (FindContactOrCompanyField("Extra1_Yn") == null)
                 {
                     lbl_status.Text = "Contact module .. add field Extra1_Yn.";
                     Application.DoEvents();
@@ -254,7 +254,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra1_Co") == null)
+                if (FindContactOrCompanyField("Extra1_Co") == null)
                 {
                     lbl_status.Text = "Contact module .. add Extra1_Co.";
                     Application.DoEvents();
@@ -266,7 +266,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra10_DA") == null)
+                if (FindContactOrCompanyField("Extra10_DA") == null)
                 {
                     lbl_status.Text = "Contact module .. add Extra10_Da.";
                     Application.DoEvents();
@@ -278,7 +278,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Text32") == null)
+                if (FindContactOrCompanyField("Text32") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Text32..";
                     Application.DoEvents();
@@ -293,7 +293,7 @@ namespace CalviVex.SchemaUtility
                 // Text32 is tested a second time right after the CreateField step above. This
                 // CreateCharField call runs only if the lookup still returns null, for example
                 // when the earlier create threw and its exception was swallowed.
-                if (AnyFieldInDataComp("Text32") == null)
+                if (FindContactOrCompanyField("Text32") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Text32..";
                     Application.DoEvents();
@@ -305,7 +305,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra1_DA") == null)
+                if (FindContactOrCompanyField("Extra1_DA") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Extra1_DA..";
                     Application.DoEvents();
@@ -317,7 +317,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Text60") == null)
+                if (FindContactOrCompanyField("Text60") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Text60..";
                     Application.DoEvents();
@@ -329,7 +329,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra2_DA") == null)
+                if (FindContactOrCompanyField("Extra2_DA") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Extra2_DA..";
                     Application.DoEvents();
@@ -341,7 +341,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Extra3_Yn") == null)
+                if (FindContactOrCompanyField("Extra3_Yn") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Extra3_Yn..";
                     Application.DoEvents();
@@ -353,7 +353,7 @@ namespace CalviVex.SchemaUtility
             }
             try
             {
-                if (AnyFieldInDataComp("Text61") == null)
+                if (FindContactOrCompanyField("Text61") == null)
                 {
                     lbl_status.Text = "Contact module .. installing field Text61..";
                     Application.DoEvents();
@@ -377,9 +377,9 @@ namespace CalviVex.SchemaUtility
         /// Returns the first contact field whose alias contains the given text, else such a
         /// company field, else null.
         /// </summary>
-        public static MutableEntityFieldDescriptor AnyFieldInDataComp(string F)
+        public static MutableEntityFieldDescriptor FindContactOrCompanyField(string alias)
         {
-            return (MutableEntityFieldDescriptor)FindContactField(F) ?? CompFed(F);
+            return (MutableEntityFieldDescriptor)FindContactField(alias) ?? FindCompanyField(alias);
         }
     }
 }

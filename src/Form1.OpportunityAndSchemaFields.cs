@@ -35,8 +35,8 @@ namespace CalviVex.SchemaUtility
             //add FED to op
             try
             {
-                // The lookup matches by alias substring, so any existing field whose alias
-                // contains this text counts as present and no field is created.
+                // The lookup matches the alias exactly, so only a field with this alias counts
+                // as present and no field is created.
                 if (this.FindOpportunityFieldName("BILL_TO_CONTACT", actFramework) == null)
                 {
                     CreateOppCharField("BILL_TO_CONTACT", actFramework);
@@ -64,7 +64,7 @@ namespace CalviVex.SchemaUtility
             // above.
             try
             {
-                if (ProdServFed("PROD_SERVICE_COMMENT", actFramework) == null)
+                if (FindProdServFieldName("PROD_SERVICE_COMMENT", actFramework) == null)
                 {
                     CreateProdServCharField("PROD_SERVICE", "PROD_SERVICE_COMMENT", actFramework);
                 }
@@ -150,55 +150,55 @@ namespace CalviVex.SchemaUtility
                 }
                 // Company fields mirror the contact fields above with the same names. Some calls
                 // pass no length and fall back to the overload's default.
-                if (CompFed(DecodeString(0x27a2)) == null)
+                if (FindCompanyField(DecodeString(0x27a2)) == null)
                 {
                     lbl_status.Text = DecodeString(0x27be);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0x27a2));
                 }
-                if (CompFed(DecodeString(0x27f0)) == null)
+                if (FindCompanyField(DecodeString(0x27f0)) == null)
                 {
                     lbl_status.Text = DecodeString(0x280c);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0x27f0));
                 }
-                if (CompFed(DecodeString(0xede)) == null)
+                if (FindCompanyField(DecodeString(0xede)) == null)
                 {
                     lbl_status.Text = DecodeString(0x28ca);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0xede), 50);
                 }
-                if (CompFed(DecodeString(0x28f8)) == null)
+                if (FindCompanyField(DecodeString(0x28f8)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2910);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0x28f8), 50);
                 }
-                if (CompFed(DecodeString(0x283e)) == null)
+                if (FindCompanyField(DecodeString(0x283e)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2856);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0x283e), 253);
                 }
-                if (CompFed(DecodeString(0x2884)) == null)
+                if (FindCompanyField(DecodeString(0x2884)) == null)
                 {
                     lbl_status.Text = DecodeString(0x289c);
                     Application.DoEvents();
                     this.CreateCompCharField(DecodeString(0x2884));
                 }
-                if (CompFed(DecodeString(0x293e)) == null)
+                if (FindCompanyField(DecodeString(0x293e)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2960);
                     Application.DoEvents();
                     this.CreateCompFieldDate(DecodeString(0x293e));
                 }
-                if (CompFed(DecodeString(0x2998)) == null)
+                if (FindCompanyField(DecodeString(0x2998)) == null)
                 {
                     lbl_status.Text = DecodeString(0x29be);
                     Application.DoEvents();
                     this.CreateCompFieldDate(DecodeString(0x2998));
                 }
-                if (CompFed(DecodeString(0x29fa)) == null)
+                if (FindCompanyField(DecodeString(0x29fa)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2a18);
                     Application.DoEvents();
@@ -211,7 +211,7 @@ namespace CalviVex.SchemaUtility
                     Application.DoEvents();
                     this.CreateMemoField(DecodeString(0x2a4c));
                 }
-                if (CompFed(DecodeString(0x2a4c)) == null)
+                if (FindCompanyField(DecodeString(0x2a4c)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2a60);
                     Application.DoEvents();
@@ -223,7 +223,7 @@ namespace CalviVex.SchemaUtility
                     Application.DoEvents();
                     this.CreateMemoField(DecodeString(0x2a8a));
                 }
-                if (CompFed(DecodeString(0x2a8a)) == null)
+                if (FindCompanyField(DecodeString(0x2a8a)) == null)
                 {
                     lbl_status.Text = DecodeString(0x2aae);
                     Application.DoEvents();
@@ -244,11 +244,11 @@ namespace CalviVex.SchemaUtility
 
                     // There is no break, so when several entity names contain the text, the last
                     // match wins.
-                    for (int z = 0; z < entities.Length; z++)
+                    for (int i = 0; i < entities.Length; i++)
                     {
-                        if (entities[z].Name.Contains(DecodeString(0x1ccc)))
+                        if (entities[i].Name.Contains(DecodeString(0x1ccc)))
                         {
-                            entity = entities[z];
+                            entity = entities[i];
                         }
                     }
                 }
@@ -297,13 +297,13 @@ namespace CalviVex.SchemaUtility
         public static string FindOpportunityField(string OppAlias)
         {
             MutableEntityFieldDescriptor[] fields = (MutableEntityFieldDescriptor[])actFramework.Opportunities.GetOpportunityFieldDescriptors();
-            for (int x = 0; x < fields.Length; x++)
+            for (int i = 0; i < fields.Length; i++)
             {
                 // Contains is ordinal and case-sensitive, so an alias that differs only in case
                 // does not match.
-                if (fields[x].Alias.Contains(OppAlias))
+                if (fields[i].Alias.Contains(OppAlias))
                 {
-                    return fields[x].Name;
+                    return fields[i].Name;
                 }
             }
             return null;
@@ -314,14 +314,14 @@ namespace CalviVex.SchemaUtility
         /// does. Since it uses substring matching, a field named "X" is reported as present when
         /// only "X_OLD" exists.
         /// </summary>
-        public static ContactFieldDescriptor FindContactField(string F)
+        public static ContactFieldDescriptor FindContactField(string alias)
         {
             ContactFieldDescriptor[] fields = (ContactFieldDescriptor[])actFramework.Contacts.GetContactFieldDescriptors();
-            for (int g = 0; g < fields.Length; g++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                if (fields[g].Alias.Contains(F))
+                if (fields[i].Alias.Contains(alias))
                 {
-                    return fields[g];
+                    return fields[i];
                 }
             }
             return null;
@@ -330,14 +330,14 @@ namespace CalviVex.SchemaUtility
         /// <summary>
         /// Company counterpart of FindContactField, with the same first-match substring rule.
         /// </summary>
-        public static CompanyFieldDescriptor CompFed(string F)
+        public static CompanyFieldDescriptor FindCompanyField(string alias)
         {
             CompanyFieldDescriptor[] fields = (CompanyFieldDescriptor[])actFramework.Companies.GetCompanyFieldDescriptors();
-            for (int T1 = 0; T1 < fields.Length; T1++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                if (fields[T1].Alias.Contains(F))
+                if (fields[i].Alias.Contains(alias))
                 {
-                    return fields[T1];
+                    return fields[i];
                 }
             }
             return null;

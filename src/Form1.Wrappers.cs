@@ -224,14 +224,14 @@ namespace CalviVex.SchemaUtility
             Application.DoEvents();
         }
 
-        internal static object ConvertFromConFed(object name)
+        internal static object FindContactFieldByAlias(object name)
         {
             return FindContactField((string)name);
         }
 
-        internal static object ConvertFromCompFed(object name)
+        internal static object FindCompanyFieldByAlias(object name)
         {
-            return CompFed((string)name);
+            return FindCompanyField((string)name);
         }
 
         internal static object GetCurrentHost(object framework)

@@ -539,7 +539,7 @@ namespace CalviVex.SchemaUtility
         /// Returns the column name of the opportunity-product field with the given alias, or null
         /// when none matches.
         /// </summary>
-        public string ProdServFed(string OppAlias, Act.Framework.ActFramework fwk)
+        public string FindProdServFieldName(string alias, Act.Framework.ActFramework fwk)
         {
             CustomEntityFieldDescriptor[] pss;
             // The as-cast yields null if the result is not this array type, and the loop below
@@ -549,7 +549,7 @@ namespace CalviVex.SchemaUtility
 
             while (i < pss.Length) // Repeat for each item in Fields
             {
-                if (pss[i].Alias == OppAlias)
+                if (pss[i].Alias == alias)
                 {
                     return pss[i].FieldName;
                 }
