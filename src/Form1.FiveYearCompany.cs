@@ -529,7 +529,7 @@ namespace CalviVex.SchemaUtility
             else
             {
                 // Other users can connect again only after this statement runs.
-                int result = actFramework.Database.ExecuteCommand("ALTER DATABASE " + QuoteName(actFramework.Database.Name) + " SET MULTI_USER");
+                actFramework.Database.ExecuteCommand("ALTER DATABASE " + QuoteName(actFramework.Database.Name) + " SET MULTI_USER");
             }
             // This text is shown whenever the method gets this far. It does not check whether each
             // individual step succeeded.

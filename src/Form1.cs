@@ -47,8 +47,7 @@ namespace CalviVex.SchemaUtility
             try
             {
                 openFileDialog1.InitialDirectory = "";
-                string A = "Pelsalor Solution File|*.Act;*.pct|Pelsalor Database Backup|*.bac;*.pat";
-                openFileDialog1.Filter = A;
+                openFileDialog1.Filter = "Pelsalor Solution File|*.Act;*.pct|Pelsalor Database Backup|*.bac;*.pat";
                 // FilterIndex is 1-based, so 2 preselects the database backup filter.
                 openFileDialog1.FilterIndex = 2;
                 openFileDialog1.RestoreDirectory = true;
@@ -147,8 +146,6 @@ namespace CalviVex.SchemaUtility
         #region CreateField
         public void CreateField(string fieldName, FieldDataType fieldType, RecordType recType, int fieldLength, bool usePickList, string pickListName, List<string> pickListValues)
         {
-            String number = fieldName;
-
             try
             {
                 // Duplicate checks differ by record type: opportunities compare the alias, product
@@ -157,7 +154,7 @@ namespace CalviVex.SchemaUtility
                 if (recType == RecordType.Opportunity)
                 {
                     //Is OpportunityFieldName alias already there?
-                    MutableEntityFieldDescriptor opField = actFramework.Opportunities.GetMutableEntityFieldDescriptors().FirstOrDefault(x => x.Alias == number);
+                    MutableEntityFieldDescriptor opField = actFramework.Opportunities.GetMutableEntityFieldDescriptors().FirstOrDefault(x => x.Alias == fieldName);
 
                     if (opField != null)
                     {
@@ -167,7 +164,7 @@ namespace CalviVex.SchemaUtility
                 }
                 else if (recType == RecordType.ProductServices)
                 {
-                    MutableEntityFieldDescriptor psField = actFramework.Fields.GetFields(RecordType.ProductServices).Find(number);
+                    MutableEntityFieldDescriptor psField = actFramework.Fields.GetFields(RecordType.ProductServices).Find(fieldName);
                     if (psField != null)
                     {
                         //this alias already exists
@@ -176,10 +173,9 @@ namespace CalviVex.SchemaUtility
                 }
 
                 // Create the field
-                FieldDescriptor myField = null;
                 // The same string is passed as both name arguments, so the alias and the column
                 // name of a quoting field are always identical.
-                myField = new FieldDescriptor(number, number, recType, fieldType);
+                FieldDescriptor myField = new FieldDescriptor(fieldName, fieldName, recType, fieldType);
 
                 // Zero or a negative length leaves the field at the framework's default length;
                 // only a positive value sets one.
@@ -278,9 +274,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Decimal;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Decimal);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 // Precision 13 with scale 2 stores values up to eleven whole digits, for example
@@ -297,9 +291,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.YesNo;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.YesNo);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -313,9 +305,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Char);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -329,9 +319,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Char);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 myField.Attributes[FieldProperty.Length] = new LengthAttribute(length);
@@ -345,9 +333,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Memo;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Memo);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -359,9 +345,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Memo;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, FieldDataType.Memo);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -374,9 +358,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Char);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 // Marking the field as part of the primary key is what separates this helper from
@@ -393,9 +375,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Decimal;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, FieldDataType.Decimal);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 myField.Attributes[FieldProperty.Decimals] = new DecimalPrecisionAttribute(13, 2);
@@ -409,9 +389,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, FieldDataType.Char);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -424,9 +402,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, FieldDataType.Char);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 myField.Attributes[FieldProperty.Length] = new LengthAttribute(len);
@@ -441,9 +417,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Date;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Contact, FieldDataType.Date);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -457,9 +431,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Date;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Company, FieldDataType.Date);
                 myField.AllowNull = true;
                 myField.GenerateHistory = false;
                 actFramework.Fields.Save(myField);
@@ -477,9 +449,7 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
-                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Opportunity, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(Name, RecordType.Opportunity, FieldDataType.Char);
                 myField.AllowNull = true;
                 fwk.Fields.Save(myField);
             }
@@ -493,11 +463,9 @@ namespace CalviVex.SchemaUtility
         {
             try
             {
-                FieldDataType myDataType = FieldDataType.Char;
-
                 // Display name comes first and the column name second, the reverse of this
                 // method's parameter order.
-                FieldDescriptor myField = new FieldDescriptor(DisplayName, Name, RecordType.ProductServices, myDataType);
+                FieldDescriptor myField = new FieldDescriptor(DisplayName, Name, RecordType.ProductServices, FieldDataType.Char);
                 myField.AllowNull = true;
 
                 fwk.Fields.Save(myField);
@@ -516,10 +484,7 @@ namespace CalviVex.SchemaUtility
         /// </summary>
         public string FindOpportunityFieldName(string OppAlias, Act.Framework.ActFramework fwk)
         {
-            MutableEntityFieldDescriptor[] opps;
-            // The direct cast throws if the descriptors are not returned as an array of this exact
-            // type.
-            opps = (MutableEntityFieldDescriptor[])fwk.Opportunities.GetMutableEntityFieldDescriptors();
+            MutableEntityFieldDescriptor[] opps = fwk.Opportunities.GetMutableEntityFieldDescriptors();
             
             int i = 0;
 
@@ -541,10 +506,7 @@ namespace CalviVex.SchemaUtility
         /// </summary>
         public string FindProdServFieldName(string alias, Act.Framework.ActFramework fwk)
         {
-            CustomEntityFieldDescriptor[] pss;
-            // The as-cast yields null if the result is not this array type, and the loop below
-            // would then throw on Length.
-            pss = fwk.Products.OpportunityProductManager.GetCustomEntityFieldDescriptors() as CustomEntityFieldDescriptor[];
+            CustomEntityFieldDescriptor[] pss = fwk.Products.OpportunityProductManager.GetCustomEntityFieldDescriptors();
             int i = 0;
 
             while (i < pss.Length) // Repeat for each item in Fields
