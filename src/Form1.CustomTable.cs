@@ -27,16 +27,16 @@ namespace CalviVex.SchemaUtility
             // the next block try to create the table.
             try
             {
-                CustomEntityDescriptor[] e = (CustomEntityDescriptor[])actFramework.CustomEntities.GetAll(RecordType.Contact);
-                for (int i = 0; i < e.Length; i++)
+                CustomEntityDescriptor[] entities = actFramework.CustomEntities.GetAll(RecordType.Contact);
+                for (int i = 0; i < entities.Length; i++)
                 {
                     // Matches either the alias or the display name, so an entity created under
                     // either one is reused instead of a second one being created. The loop does
                     // not stop at a match, so if several entities match, the last one in the array
                     // wins.
-                    if (e[i].Alias == "CalviVex_Integration_Log" || e[i].Descriptor.Name == "CalviVex Integration Log")
+                    if (entities[i].Alias == "CalviVex_Integration_Log" || entities[i].Descriptor.Name == "CalviVex Integration Log")
                     {
-                        entity = e[i];
+                        entity = entities[i];
                     }
                 }
             }
@@ -51,7 +51,7 @@ namespace CalviVex.SchemaUtility
                 {
                     // The same string is passed for the name, table name and alias, which is what
                     // lets the alias check on the next run find this entity.
-                    entity = (CustomEntityDescriptor)actFramework.CustomEntities.CreateCustomEntity("CalviVex_Integration_Log", "CalviVex_Integration_Log", ParentEntity.Contact, true, "CalviVex_Integration_Log");
+                    entity = actFramework.CustomEntities.CreateCustomEntity("CalviVex_Integration_Log", "CalviVex_Integration_Log", ParentEntity.Contact, true, "CalviVex_Integration_Log");
                 }
                 catch (Exception ex)
                 {
@@ -295,12 +295,12 @@ namespace CalviVex.SchemaUtility
                 // first session is kept.
                 try
                 {
-                    CustomEntityDescriptor[] e = (CustomEntityDescriptor[])actFramework.CustomEntities.GetAll(RecordType.Contact);
-                    for (int i = 0; i < e.Length; i++)
+                    CustomEntityDescriptor[] entities = actFramework.CustomEntities.GetAll(RecordType.Contact);
+                    for (int i = 0; i < entities.Length; i++)
                     {
-                        if (e[i].Alias == "CalviVex_Integration_Log")
+                        if (entities[i].Alias == "CalviVex_Integration_Log")
                         {
-                            entity = e[i];
+                            entity = entities[i];
                         }
                     }
                 }

@@ -87,8 +87,6 @@ namespace CalviVex.SchemaUtility
             actFramework.Database.LockDatabase(DatabaseLockReason.AdministrativeLockedOut);
 
 
-            // Holds the descriptor of the custom-entity field once it has been built.
-            FieldDescriptor fieldDescriptor = null;
             try
             {
                 // Each check-and-create pair follows one pattern: update the label, pump messages
@@ -240,7 +238,7 @@ namespace CalviVex.SchemaUtility
                 CustomEntityDescriptor entity = null;
                 try
                 {
-                    CustomEntityDescriptor[] entities = (CustomEntityDescriptor[])actFramework.CustomEntities.GetCustomEntities(RecordType.All);
+                    CustomEntityDescriptor[] entities = actFramework.CustomEntities.GetCustomEntities(RecordType.All);
 
                     // There is no break, so when several entity names contain the text, the last
                     // match wins.
@@ -266,8 +264,7 @@ namespace CalviVex.SchemaUtility
                         // Mandatory means every record of the entity must supply a value for this
                         // field.
                         newField.Mandatory = true;
-                        fieldDescriptor = newField;
-                        actFramework.Fields.Add(fieldDescriptor);
+                        actFramework.Fields.Add(newField);
                     }
                     catch
                     {
@@ -296,7 +293,7 @@ namespace CalviVex.SchemaUtility
         /// </summary>
         public static string FindOpportunityField(string OppAlias)
         {
-            MutableEntityFieldDescriptor[] fields = (MutableEntityFieldDescriptor[])actFramework.Opportunities.GetOpportunityFieldDescriptors();
+            MutableEntityFieldDescriptor[] fields = actFramework.Opportunities.GetOpportunityFieldDescriptors();
             for (int i = 0; i < fields.Length; i++)
             {
                 // Contains is ordinal and case-sensitive, so an alias that differs only in case
@@ -316,7 +313,7 @@ namespace CalviVex.SchemaUtility
         /// </summary>
         public static ContactFieldDescriptor FindContactField(string alias)
         {
-            ContactFieldDescriptor[] fields = (ContactFieldDescriptor[])actFramework.Contacts.GetContactFieldDescriptors();
+            ContactFieldDescriptor[] fields = actFramework.Contacts.GetContactFieldDescriptors();
             for (int i = 0; i < fields.Length; i++)
             {
                 if (fields[i].Alias.Contains(alias))
@@ -332,7 +329,7 @@ namespace CalviVex.SchemaUtility
         /// </summary>
         public static CompanyFieldDescriptor FindCompanyField(string alias)
         {
-            CompanyFieldDescriptor[] fields = (CompanyFieldDescriptor[])actFramework.Companies.GetCompanyFieldDescriptors();
+            CompanyFieldDescriptor[] fields = actFramework.Companies.GetCompanyFieldDescriptors();
             for (int i = 0; i < fields.Length; i++)
             {
                 if (fields[i].Alias.Contains(alias))
