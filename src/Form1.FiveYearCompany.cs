@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Data.SqlClient;
-using System.Data.OleDb;
 using Act.Framework.Handlers;
 using Act.Framework;
 namespace CalviVex.SchemaUtility

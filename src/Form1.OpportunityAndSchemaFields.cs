@@ -1,17 +1,11 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using System.Security.Cryptography;
-using Act;
 using Act.Framework;
 using Act.Framework.Database;
 using Act.Framework.Companies;
 using Act.Framework.Contacts;
-using Act.Framework.Opportunities;
-using Act.Framework.ProdServ;
 using Act.Framework.MutableEntities;
-using System.Windows.Forms.Design;
-using System.Security.Principal;
 using Act.Framework.CustomEntities;
 
 namespace CalviVex.SchemaUtility

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Act.Framework;
 using Act.Framework.CustomEntities;
 using Act.Framework.Database;
-using Act.Framework.Opportunities;
 using Act.Framework.PickLists;
 using Act.Framework.MutableEntities;
 
